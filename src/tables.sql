@@ -1,0 +1,3 @@
+CREATE TABLE titles (id INTEGER PRIMARY KEY, title1 TEXT(50), title2 TEXT(50), title3 TEXT(50), title4 TEXT(50), title5 TEXT(50), title6 TEXT(50), title7 TEXT(50), title8 TEXT(50), title9 TEXT(50), title10 TEXT(50), hideIndex TEXT(50));
+INSERT INTO titles (id) VALUES (1);
+CREATE TABLE tb1 (ID COUNTER PRIMARY KEY, [Device Number] TEXT(50), fieldex1 INTEGER, [Date Time] DATETIME, Unit INTEGER, BrAC DOUBLE, [Test Mode] INTEGER, [Calibrate Date] DATETIME, GPSLOD TEXT(50), GPSLAD TEXT(50), [Field Name1] TEXT(50), [Field Name2] TEXT(50), [Field Name3] TEXT(50), [Field Name4] TEXT(50), [Field Name5] TEXT(50), [Field Name6] TEXT(50), [Field Name7] TEXT(50), [Field Name8] TEXT(50), [Field Name9] TEXT(50), [Field Name10] TEXT(50));
