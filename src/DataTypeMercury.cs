@@ -20,7 +20,14 @@ namespace HID_PnP_Demo
         }
         public DataTypeMercury(string RecordOrTitle, byte[] initalData)
         {
-
+            if (RecordOrTitle == "Record")
+            {
+                RecordData = initalData;
+            }
+            else
+            {
+                ItemData = initalData;
+            }
         }
         public override object Clone()
         {
@@ -410,14 +417,14 @@ namespace HID_PnP_Demo
 
 
             // hideIndex is the '-'-joined flag string written by UpdateTitle. Every part other
-            // than "1" nulls a title slot, starting at index 11.
+            // than "1" nulls a title slot, starting at index 12 as in getAllHeaderLineText.
             string hideString = t.Tables[0].Rows[0]["hideIndex"].ToString();
             string[] indexString = hideString.Split('-');
             for (int k = 0; k < indexString.Length; k++)
             {
                 if (!indexString[k].Equals("1"))
                 {
-                    titles[k + 11] = null;
+                    titles[k + 12] = null;
                 }
             }
 

@@ -106,15 +106,17 @@ namespace HID_PnP_Demo
         }
 
         [Fact]
-        public void GetAllHeaderLineTextKeepsOnlyTitlesFlaggedOne()
+        public void GetAllHeaderLineTextAndGetQueryDataKeepOnlyTitlesFlaggedOne()
         {
             mercury.initTitle(Title(new byte[] { 0x12, 0x34, 0x56, 0x78 }));
             string[] header = null;
             mercury.getAllHeaderLineText(ref header);
+            Query("12345678", out string[] titles);
 
             Assert.Equal("Name", header[12]);
             Assert.Null(header[13]);
             Assert.Equal("Place (x)", header[14]);
+            Assert.Equal(header, titles);
         }
     }
 }
