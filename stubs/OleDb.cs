@@ -41,6 +41,8 @@ namespace System.Data.OleDb
 
     public class OleDbCommand : IDisposable
     {
+        // #date# literals and DateTime parameters both become this text, so that they compare alike.
+        private const string DateText = "yyyy-MM-dd HH:mm:ss";
         private static readonly Regex AccessOnly = new Regex(@"'(?:[^']|'')*'|#([^#']*)#|\?|\bCOUNTER\b", RegexOptions.IgnoreCase);
         private readonly string sql;
         private readonly OleDbConnection connection;
@@ -68,12 +70,12 @@ namespace System.Data.OleDb
             {
                 if (m.Groups[1].Success)
                 {
-                    return "'" + DateTime.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                    return "'" + DateTime.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture).ToString(DateText, CultureInfo.InvariantCulture) + "'";
                 }
                 if (m.Value == "?")
                 {
                     object value = Parameters[position].Value;
-                    command.Parameters.AddWithValue("@p" + position, value is DateTime d ? d.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) : value);
+                    command.Parameters.AddWithValue("@p" + position, value is DateTime d ? d.ToString(DateText, CultureInfo.InvariantCulture) : value);
                     return "@p" + position++;
                 }
                 return m.Value.StartsWith("'") ? m.Value : "INTEGER";
