@@ -80,7 +80,9 @@ namespace HID_PnP_Demo
             }
             catch (Exception)
             {
-
+                // A bad calibration date keeps the previous one, but a bad record date throws here
+                // instead of storing the previous record's date.
+                Vdatetime = new DateTime(time[0], time[1], time[2], time[3], time[4], time[5]);
             }
             // The unit byte is read as BCD too, so 0x08 gives 8. The same rule applies to the test
             // mode byte.
@@ -226,7 +228,7 @@ namespace HID_PnP_Demo
             {
                 hi += i + "-";
             }
-            hi.Remove(hi.LastIndexOf("-"));
+            hi = hi.Remove(hi.LastIndexOf("-"));
             string strSql = string.Format(" update titles set title1='{0}',title2='{1}',title3='{2}',title4='{3}',title5='{4}',title6='{5}',title7='{6}',title8='{7}',title9='{8}',title10='{9}',hideIndex='{10}' where id=1", EscapeSqlText(VFeiled1), EscapeSqlText(VFeiled2), EscapeSqlText(VFeiled3), EscapeSqlText(VFeiled4), EscapeSqlText(VFeiled5), EscapeSqlText(VFeiled6), EscapeSqlText(VFeiled7), EscapeSqlText(VFeiled8), EscapeSqlText(VFeiled9), EscapeSqlText(VFeiled10), hi);
 
             // Succeeds only when exactly one row changes, so the titles row with id=1 must already

@@ -73,7 +73,7 @@ namespace HID_PnP_Demo
             Assert.Equal("Name", row["title1"]);
             Assert.Equal("Plate", row["title2"]);
             Assert.Equal("Place (x)", row["title3"]);
-            Assert.StartsWith("1-0-1-0-1-0-1-0-1-1", row["hideIndex"].ToString());
+            Assert.Equal("1-0-1-0-1-0-1-0-1-1", row["hideIndex"]);
         }
 
         [Fact]
