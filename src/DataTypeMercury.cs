@@ -58,17 +58,17 @@ namespace HID_PnP_Demo
             string calDate = "20" + BitConverter.ToString(CalibrationTime);
             string datetimeString = "20" + BitConverter.ToString(datetime);
             int[] time = new int[6];
-            int[] times = new int[6];
+            int[] calDateValues = new int[6];
             int j = 0;
             string[] calDateParts = calDate.Split('-');
             // The record date has six parts, and this loop is what fills both arrays. calDateParts
             // is indexed only while j < 3.
-            foreach (string i in datetimeString.Split('-'))
+            foreach (string part in datetimeString.Split('-'))
             {
-                time[j] = int.Parse(i);
+                time[j] = int.Parse(part);
                 if (j < 3)
                 {
-                    times[j] = int.Parse(calDateParts[j]);
+                    calDateValues[j] = int.Parse(calDateParts[j]);
                 }
                 j++;
             }
@@ -76,7 +76,7 @@ namespace HID_PnP_Demo
             try
             {
                 Vdatetime = new DateTime(time[0], time[1], time[2], time[3], time[4], time[5]);
-                VCalibrationTime = new DateTime(times[0], times[1], times[2], 0, 0, 0);
+                VCalibrationTime = new DateTime(calDateValues[0], calDateValues[1], calDateValues[2], 0, 0, 0);
             }
             catch (Exception)
             {
@@ -141,10 +141,10 @@ namespace HID_PnP_Demo
         public override void initTitle(byte[] initalData)
         {
             ItemData = initalData;
-            string isRec = BitConverter.ToString(getItemData(2, 3));
+            string countHex = BitConverter.ToString(getItemData(2, 3));
             // The record count is a big-endian hex value: 0x01 0x2C gives "012C", which is 300.
             // Values above 0x7FFF overflow Int16.
-            recordCount = Convert.ToInt16(isRec.Replace("-", ""), 16);
+            recordCount = Convert.ToInt16(countHex.Replace("-", ""), 16);
             DeviceID = getItemData(4, 7);
             VDeviceID = BitConverter.ToString(DeviceID).Replace("-", "");
 
@@ -223,18 +223,18 @@ namespace HID_PnP_Demo
         {
             // Flags are saved as decimal text joined by '-', for example "1-0-1-...". getQueryData
             // splits this same string.
-            string hi = "";
-            foreach (byte i in isTitleShow)
+            string hideIndex = "";
+            foreach (byte flag in isTitleShow)
             {
-                hi += i + "-";
+                hideIndex += flag + "-";
             }
-            hi = hi.Remove(hi.LastIndexOf("-"));
-            string strSql = string.Format(" update titles set title1='{0}',title2='{1}',title3='{2}',title4='{3}',title5='{4}',title6='{5}',title7='{6}',title8='{7}',title9='{8}',title10='{9}',hideIndex='{10}' where id=1", EscapeSqlText(VFeiled1), EscapeSqlText(VFeiled2), EscapeSqlText(VFeiled3), EscapeSqlText(VFeiled4), EscapeSqlText(VFeiled5), EscapeSqlText(VFeiled6), EscapeSqlText(VFeiled7), EscapeSqlText(VFeiled8), EscapeSqlText(VFeiled9), EscapeSqlText(VFeiled10), hi);
+            hideIndex = hideIndex.Remove(hideIndex.LastIndexOf("-"));
+            string strSql = string.Format(" update titles set title1='{0}',title2='{1}',title3='{2}',title4='{3}',title5='{4}',title6='{5}',title7='{6}',title8='{7}',title9='{8}',title10='{9}',hideIndex='{10}' where id=1", EscapeSqlText(VFeiled1), EscapeSqlText(VFeiled2), EscapeSqlText(VFeiled3), EscapeSqlText(VFeiled4), EscapeSqlText(VFeiled5), EscapeSqlText(VFeiled6), EscapeSqlText(VFeiled7), EscapeSqlText(VFeiled8), EscapeSqlText(VFeiled9), EscapeSqlText(VFeiled10), hideIndex);
 
             // Succeeds only when exactly one row changes, so the titles row with id=1 must already
             // exist.
-            int cow = DbSQL.ExecuteSql(strSql);
-            if (cow == 1)
+            int changed = DbSQL.ExecuteSql(strSql);
+            if (changed == 1)
             {
 
                 return true;
@@ -395,18 +395,18 @@ namespace HID_PnP_Demo
 
 
             // Throws when the titles table has no row with id=1.
-            DataSet t = DbSQL.Query(queryTitleSql);
+            DataSet titleSet = DbSQL.Query(queryTitleSql);
 
-            titles[12] = t.Tables[0].Rows[0]["title1"].ToString();
-            titles[13] = t.Tables[0].Rows[0]["title2"].ToString();
-            titles[14] = t.Tables[0].Rows[0]["title3"].ToString();
-            titles[15] = t.Tables[0].Rows[0]["title4"].ToString();
-            titles[16] = t.Tables[0].Rows[0]["title5"].ToString();
-            titles[17] = t.Tables[0].Rows[0]["title6"].ToString();
-            titles[18] = t.Tables[0].Rows[0]["title7"].ToString();
-            titles[19] = t.Tables[0].Rows[0]["title8"].ToString();
-            titles[20] = t.Tables[0].Rows[0]["title9"].ToString();
-            titles[21] = t.Tables[0].Rows[0]["title10"].ToString();
+            titles[12] = titleSet.Tables[0].Rows[0]["title1"].ToString();
+            titles[13] = titleSet.Tables[0].Rows[0]["title2"].ToString();
+            titles[14] = titleSet.Tables[0].Rows[0]["title3"].ToString();
+            titles[15] = titleSet.Tables[0].Rows[0]["title4"].ToString();
+            titles[16] = titleSet.Tables[0].Rows[0]["title5"].ToString();
+            titles[17] = titleSet.Tables[0].Rows[0]["title6"].ToString();
+            titles[18] = titleSet.Tables[0].Rows[0]["title7"].ToString();
+            titles[19] = titleSet.Tables[0].Rows[0]["title8"].ToString();
+            titles[20] = titleSet.Tables[0].Rows[0]["title9"].ToString();
+            titles[21] = titleSet.Tables[0].Rows[0]["title10"].ToString();
             titles[6] = null;
             titles[7] = null;
             titles[8] = null;
@@ -420,7 +420,7 @@ namespace HID_PnP_Demo
 
             // hideIndex is the '-'-joined flag string written by UpdateTitle. Every part other
             // than "1" nulls a title slot, starting at index 12 as in getAllHeaderLineText.
-            string hideString = t.Tables[0].Rows[0]["hideIndex"].ToString();
+            string hideString = titleSet.Tables[0].Rows[0]["hideIndex"].ToString();
             string[] indexString = hideString.Split('-');
             for (int k = 0; k < indexString.Length; k++)
             {
@@ -575,13 +575,13 @@ namespace HID_PnP_Demo
         /// </summary>
         private Double getAcohol(Byte[] Alcohol)
         {
-            Double tVA = 0.0;
-            String tststs = BitConverter.ToString(Alcohol).Remove(2, 1);
-            String[] tStringValue = new String[]{
-                tststs.Substring(0,1),
-                tststs.Substring(1,1),
-                tststs.Substring(2,1),
-                tststs.Substring(3,1)
+            Double value = 0.0;
+            String bcdText = BitConverter.ToString(Alcohol).Remove(2, 1);
+            String[] digits = new String[]{
+                bcdText.Substring(0,1),
+                bcdText.Substring(1,1),
+                bcdText.Substring(2,1),
+                bcdText.Substring(3,1)
             };
 
             int g = int.Parse(BitConverter.ToString(unitCode));
@@ -591,21 +591,21 @@ namespace HID_PnP_Demo
 
                 if (int.Parse(BitConverter.ToString(unitCode)) == 0 || int.Parse(BitConverter.ToString(unitCode)) == 5)
                 {
-                    tVA = int.Parse(tStringValue[0]) * 100 + int.Parse(tStringValue[1]) * 10 + int.Parse(tStringValue[2]) + int.Parse(tStringValue[3]) * 0.1;
+                    value = int.Parse(digits[0]) * 100 + int.Parse(digits[1]) * 10 + int.Parse(digits[2]) + int.Parse(digits[3]) * 0.1;
                 }
                 else
                 {
-                    tVA = int.Parse(tStringValue[0]) + int.Parse(tStringValue[1]) * 0.1 + int.Parse(tStringValue[2]) * 0.01 + int.Parse(tStringValue[3]) * 0.001;
+                    value = int.Parse(digits[0]) + int.Parse(digits[1]) * 0.1 + int.Parse(digits[2]) * 0.01 + int.Parse(digits[3]) * 0.001;
                 }
             }
             catch (Exception)
             {
 
-                tVA = -1;
+                value = -1;
 
             }
 
-            return tVA;
+            return value;
 
         }
         /// <summary>
