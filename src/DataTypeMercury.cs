@@ -363,7 +363,7 @@ namespace HID_PnP_Demo
                   "AND ((tb1.[Date Time])>#{1}# AND (tb1.[Date Time])<#{2}#)) " +
                   "ORDER BY tb1.ID  ", EscapeSqlText(snNumber), EscapeSqlDate(startTime), EscapeSqlDate(endTime));
 
-            string queryTitleSql = string.Format(" SELECT * FROM titles WHERE id=1  ");
+            string queryTitleSql = " SELECT * FROM titles WHERE id=1  ";
 
             string[] HeaderLineString = new[] {
                 "Device",
@@ -438,7 +438,6 @@ namespace HID_PnP_Demo
 
                 DataTypeMercury mercury = new DataTypeMercury();
                 mercury.VDeviceID = ds.Tables[0].Rows[i]["Device Number"].ToString();
-                string tsw = ds.Tables[0].Rows[i]["fieldex1"].ToString();
                 // Parsing throws on a null or non-numeric column, and that stops the whole query.
                 mercury.VRecordIndex = int.Parse(ds.Tables[0].Rows[i]["fieldex1"].ToString());
                 mercury.Vdatetime = DateTime.Parse(ds.Tables[0].Rows[i]["Date Time"].ToString());
@@ -584,8 +583,6 @@ namespace HID_PnP_Demo
                 bcdText.Substring(3,1)
             };
 
-            int g = int.Parse(BitConverter.ToString(unitCode));
-
             try
             {
 
@@ -614,7 +611,6 @@ namespace HID_PnP_Demo
         /// </summary>
         private String getAcoholString()
         {
-            int g = int.Parse(BitConverter.ToString(unitCode));
             if (int.Parse(BitConverter.ToString(unitCode)) == 0 || int.Parse(BitConverter.ToString(unitCode)) == 5)
             {
                 return VAlcohol.ToString("000.0") + VunitCode;
