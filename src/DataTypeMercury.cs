@@ -73,16 +73,15 @@ namespace HID_PnP_Demo
                 j++;
             }
             //时间真正解析
+            // A bad record date throws here; a bad calibration date keeps the previous one.
+            Vdatetime = new DateTime(time[0], time[1], time[2], time[3], time[4], time[5]);
             try
             {
-                Vdatetime = new DateTime(time[0], time[1], time[2], time[3], time[4], time[5]);
                 VCalibrationTime = new DateTime(calDateValues[0], calDateValues[1], calDateValues[2], 0, 0, 0);
             }
             catch (Exception)
             {
-                // A bad calibration date keeps the previous one, but a bad record date throws here
-                // instead of storing the previous record's date.
-                Vdatetime = new DateTime(time[0], time[1], time[2], time[3], time[4], time[5]);
+
             }
             // The unit byte is read as BCD too, so 0x08 gives 8. The same rule applies to the test
             // mode byte.
